@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data.OracleClient;
+using System.ServiceModel;
+using System.Data; 
+using System.Xml.Linq;
+using System.Xml;
+using Microsoft.Win32;
+using System.IO;
+using System.Windows.Forms;
+
+[ServiceContract]
+interface ILorleRenBL
+{
+    [OperationContract]
+    ImageResult GetInfo(string para);
+}
+public class LorleRenBL : ILorleRenBL
+{
+   
+    public ImageResult GetInfo(string para)
+    {
+        ImageResult imageResult = new ImageResult();
+        try
+        {
+            XDocument xdoc = XDocument.Load(XmlReader.Create(new StringReader(para), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
+            Dictionary<string, string> dt = new Dictionary<string, string>();
+            var query = from item in xdoc.Elements() select item;
+            var Search = query.ToList();
+            foreach (var element in Search)
+            {
+                var queryx = from itemx in element.Elements() select itemx;
+                foreach (var itemk in queryx)
+                {
+                    dt.Add(itemk.Name.ToString(), itemk.Value);
+
+                }
+            }
+
+            DataSet MachineLearingCodes = GetDataSetByQuery(dt);
+
+            string Image34 = "";
+            string _FileNameKey = DateTime.Now.ToFileTime().ToString();
+
+            DataTable tbDispatch = MachineLearingCodes.Tables[0];
+
+
+            Image34 = DataToXml.Convert2XML(tbDispatch, _FileNameKey);
+
+     
+                imageResult.str0 = Image34;
+            
+        }
+        catch (Exception)
+        {
+        }
+
+        return imageResult;
+    }
+    public DataSet GetDataSetByQuery(Dictionary<string, string> dicSrcParamater)
+    {
+        DataSet DsData = new DataSet();
+        string _DataTable = "Table";
+        try
+        {
+            string CommandType = "CommandText";
+            {
+                string CommandText_DBType = "Oracle";
+                if (dicSrcParamater.ContainsKey("DBTYPE"))
+                {
+                    CommandText_DBType = dicSrcParamater["DBTYPE"].ToString();
+                }
+                #region 设置参数
+
+                OracleCommand cmd = new OracleCommand();
+                foreach (KeyValuePair<string, string> item in dicSrcParamater)
+                {
+                    switch (item.Key)
+                    {
+                        case "DBTYPE"://数据连接类型//跳过
+                            continue;
+                        case "DataTable":
+                            _DataTable = dicSrcParamater["DataTable"];
+                            break;
+                        case "CommandText":
+                            cmd.CommandText = dicSrcParamater["CommandText"];
+                            break;
+                        case "ConnectionString":
+                            string CommandText = dicSrcParamater["ConnectionString"];
+                            string strCon = "";
+                            if (CommandText.ToUpper().Contains("OBVEZO"))
+                            {
+                                strCon = "user id=obvezo;data source="
+                                         + CommandText
+                                         + ";password=YOUR_PASSWORD;Unicode=True;Persist Security Info=True;";
+                            }
+
+
+                            cmd.Connection = new OracleConnection(strCon);
+
+                            if (cmd.Connection.State == ConnectionState.Closed) cmd.Connection.Open();
+                            break;
+                        case "CommandType":
+                            switch (dicSrcParamater["CommandType"])
+                            {
+                                case "Text":
+                                    cmd.CommandType = System.Data.CommandType.Text;
+                                    CommandType = "CommandText";
+
+                                    break;
+                                case "StoredProcedure":
+                                    cmd.CommandType = System.Data.CommandType.StoredProcedure;
+                                    CommandType = "StoredProcedure";
+                                    break;
+                                case "TableDirect":
+                                    cmd.CommandType = System.Data.CommandType.TableDirect;
+                                    CommandType = "TableDirect";
+                                    break;
+                                default:
+                                    cmd.CommandType = System.Data.CommandType.Text;
+                                    break;
+                            }
+                            break;
+                        default:
+                            //参数
+                            OracleParameter CommandText_parm = new OracleParameter();
+                            CommandText_parm.ParameterName = item.Key;
+                            CommandText_parm.Value = item.Value;
+                            cmd.Parameters.Add(CommandText_parm);
+                            break;
+                    }
+
+
+                }
+                #endregion
+
+
+                if (CommandType == "StoredProcedure")
+                {
+                    cmd.ExecuteNonQuery();
+                    return DsData;
+                }
+
+                OracleDataAdapter da = new OracleDataAdapter(cmd);
+                da.Fill(DsData);
+                if (DsData.Tables.Count > 0)
+                {
+                    DsData.Tables[0].TableName = _DataTable;
+                }
+
+            }
+
+
+        }
+        catch (Exception e)
+        {
+            Console.Write(e.StackTrace, e);
+        }
+        return DsData;
+    }
+}
