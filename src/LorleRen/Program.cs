@@ -1,0 +1,10 @@
+namespace LorleRen
+{
+    static class Program
+    {
+        static void Main()
+        {
+            System.ServiceProcess.ServiceBase.Run(new LorleRen());
+        }
+    }
+}
