@@ -78,7 +78,7 @@ using System.ServiceModel.Channels;
                         new System.IO.MemoryStream();
                     //根据ms实例化XmlTextWriter（Xml文本写入器）
                     XmlWt =
-                        new System.Xml.XmlTextWriter(ms, System.Text.Encoding.Unicode);
+                        new System.Xml.XmlTextWriter(ms, new System.Text.UnicodeEncoding(false, false));
                     //调用DataTable的WriteXml()方法将内容写入Xml文本写入器
                     dt.WriteXml(XmlWt);
                     //[Xml文本编码器]的[文档属性]中包含了编码的定义。所以直接转换为字符串就行了
