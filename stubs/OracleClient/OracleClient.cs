@@ -60,14 +60,12 @@ namespace System.Data.OracleClient
 
         public string CommandText
         {
-            get { return Inner.CommandText; }
             set { Inner.CommandText = value; }
         }
 
         // Npgsql's default is Text, as Oracle's is.
         public CommandType CommandType
         {
-            get { return Inner.CommandType; }
             set { Inner.CommandType = value; }
         }
 
@@ -97,13 +95,11 @@ namespace System.Data.OracleClient
         // Npgsql reads Oracle's ":NAME" placeholders as they are.
         public string ParameterName
         {
-            get { return Inner.ParameterName; }
             set { Inner.ParameterName = value; }
         }
 
         public object Value
         {
-            get { return Inner.Value; }
             set { Inner.Value = value; }
         }
     }
@@ -117,10 +113,9 @@ namespace System.Data.OracleClient
             _inner = inner;
         }
 
-        public OracleParameter Add(OracleParameter value)
+        public void Add(OracleParameter value)
         {
             _inner.Add(value.Inner);
-            return value;
         }
     }
 
