@@ -62,6 +62,7 @@ public class LorleRenBL : ILorleRenBL
     {
         DataSet DsData = new DataSet();
         string _DataTable = "Table";
+        OracleCommand cmd = new OracleCommand();
         try
         {
             string CommandType = "CommandText";
@@ -73,7 +74,6 @@ public class LorleRenBL : ILorleRenBL
                 }
                 #region 设置参数
 
-                OracleCommand cmd = new OracleCommand();
                 foreach (KeyValuePair<string, string> item in dicSrcParamater)
                 {
                     switch (item.Key)
@@ -91,9 +91,11 @@ public class LorleRenBL : ILorleRenBL
                             string strCon = "";
                             if (CommandText.ToUpper().Contains("OBVEZO"))
                             {
-                                strCon = "user id=obvezo;data source="
-                                         + CommandText
-                                         + ";password=YOUR_PASSWORD;Unicode=True;Persist Security Info=True;";
+                                strCon = new System.Data.Common.DbConnectionStringBuilder
+                                {
+                                    { "user id", "obvezo" }, { "data source", CommandText }, { "password", "YOUR_PASSWORD" },
+                                    { "Unicode", "True" }, { "Persist Security Info", "True" }
+                                }.ConnectionString;
                             }
 
 
@@ -156,6 +158,11 @@ public class LorleRenBL : ILorleRenBL
         catch (Exception e)
         {
             Console.Write(e.StackTrace, e);
+            throw;
+        }
+        finally
+        {
+            if (cmd.Connection != null) cmd.Connection.Close();
         }
         return DsData;
     }

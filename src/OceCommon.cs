@@ -31,6 +31,11 @@ using System.ServiceModel.Channels;
 
             try
             {
+                // The table name comes from the request: keep the file inside the folder
+                if (!Path.GetFullPath(ls_str2).StartsWith(Path.GetFullPath(@"d:\skydrive\Today\"), StringComparison.Ordinal))
+                {
+                    throw new ArgumentException("Table name leaves the folder: " + tb.TableName);
+                }
 
                 string WriteXmlPath =  @"D:\Skydrive\Today\" + tb.TableName;
 
@@ -54,7 +59,7 @@ using System.ServiceModel.Channels;
             }
             catch (Exception)
             {
-
+                throw;
             }
             finally
             {

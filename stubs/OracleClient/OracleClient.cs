@@ -46,6 +46,11 @@ namespace System.Data.OracleClient
         {
             Inner.Open();
         }
+
+        public void Close()
+        {
+            Inner.Close();
+        }
     }
 
     public sealed class OracleCommand

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
@@ -30,6 +31,18 @@ public class GetInfoTests
 
         Assert.Null(result.str0);
         Assert.Equal("called", Database.Execute("select entry from audit"));
+    }
+
+    [Fact]
+    public void EachRequestClosesItsConnection()
+    {
+        // More requests than PostgreSQL and the connection pool take at once
+        for (int i = 0; i < 101; i++)
+        {
+            var data = new LorleRenBL().GetDataSetByQuery(new Dictionary<string, string>
+                { { "ConnectionString", "localhost/obvezo" }, { "CommandText", "select 1" } });
+            Assert.Single(data.Tables[0].Rows);
+        }
     }
 
     [Fact]
