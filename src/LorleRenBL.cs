@@ -25,31 +25,23 @@ public class LorleRenBL : ILorleRenBL
         try
         {
             XDocument xdoc = XDocument.Load(XmlReader.Create(new StringReader(para), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit }));
-            Dictionary<string, string> dt = new Dictionary<string, string>();
-            var query = from item in xdoc.Elements() select item;
-            var Search = query.ToList();
-            foreach (var element in Search)
+            Dictionary<string, string> dicParameters = new Dictionary<string, string>();
+            foreach (var element in xdoc.Elements())
             {
-                var queryx = from itemx in element.Elements() select itemx;
-                foreach (var itemk in queryx)
+                foreach (var item in element.Elements())
                 {
-                    dt.Add(itemk.Name.ToString(), itemk.Value);
+                    dicParameters.Add(item.Name.ToString(), item.Value);
 
                 }
             }
 
-            DataSet MachineLearingCodes = GetDataSetByQuery(dt);
+            DataSet dsResult = GetDataSetByQuery(dicParameters);
 
-            string Image34 = "";
             string _FileNameKey = DateTime.Now.ToFileTime().ToString();
 
-            DataTable tbDispatch = MachineLearingCodes.Tables[0];
+            DataTable tbResult = dsResult.Tables[0];
 
-
-            Image34 = DataToXml.Convert2XML(tbDispatch, _FileNameKey);
-
-     
-                imageResult.str0 = Image34;
+            imageResult.str0 = DataToXml.Convert2XML(tbResult, _FileNameKey);
             
         }
         catch (Exception)
