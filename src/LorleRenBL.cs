@@ -59,10 +59,10 @@ public class LorleRenBL : ILorleRenBL
         {
             string CommandType = "CommandText";
             {
-                string CommandText_DBType = "Oracle";
+                string DBType = "Oracle";
                 if (dicSrcParamater.ContainsKey("DBTYPE"))
                 {
-                    CommandText_DBType = dicSrcParamater["DBTYPE"].ToString();
+                    DBType = dicSrcParamater["DBTYPE"].ToString();
                 }
                 #region 设置参数
 
@@ -79,13 +79,13 @@ public class LorleRenBL : ILorleRenBL
                             cmd.CommandText = dicSrcParamater["CommandText"];
                             break;
                         case "ConnectionString":
-                            string CommandText = dicSrcParamater["ConnectionString"];
+                            string DataSource = dicSrcParamater["ConnectionString"];
                             string strCon = "";
-                            if (CommandText.ToUpper().Contains("OBVEZO"))
+                            if (DataSource.ToUpper().Contains("OBVEZO"))
                             {
                                 strCon = new System.Data.Common.DbConnectionStringBuilder
                                 {
-                                    { "user id", "obvezo" }, { "data source", CommandText }, { "password", "YOUR_PASSWORD" },
+                                    { "user id", "obvezo" }, { "data source", DataSource }, { "password", "YOUR_PASSWORD" },
                                     { "Unicode", "True" }, { "Persist Security Info", "True" }
                                 }.ConnectionString;
                             }
@@ -118,10 +118,10 @@ public class LorleRenBL : ILorleRenBL
                             break;
                         default:
                             //参数
-                            OracleParameter CommandText_parm = new OracleParameter();
-                            CommandText_parm.ParameterName = item.Key;
-                            CommandText_parm.Value = item.Value;
-                            cmd.Parameters.Add(CommandText_parm);
+                            OracleParameter parm = new OracleParameter();
+                            parm.ParameterName = item.Key;
+                            parm.Value = item.Value;
+                            cmd.Parameters.Add(parm);
                             break;
                     }
 
