@@ -26,13 +26,13 @@ using System.ServiceModel.Channels;
         //Generate DataFolder and FileName by Table Name on Today 
         public static string Convert2XML(System.Data.DataTable tb, string key)
         {
-            string ls_str2 = @"d:\skydrive\Today\" + tb.TableName + "\\" + key + ".XML";
+            string ls_file = @"d:\skydrive\Today\" + tb.TableName + "\\" + key + ".XML";
             string ls_xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><root></root>";
 
             try
             {
                 // The table name comes from the request: keep the file inside the folder
-                if (!Path.GetFullPath(ls_str2).StartsWith(Path.GetFullPath(@"d:\skydrive\Today\"), StringComparison.Ordinal))
+                if (!Path.GetFullPath(ls_file).StartsWith(Path.GetFullPath(@"d:\skydrive\Today\"), StringComparison.Ordinal))
                 {
                     throw new ArgumentException("Table name leaves the folder: " + tb.TableName);
                 }
@@ -44,17 +44,16 @@ using System.ServiceModel.Channels;
                     Directory.CreateDirectory(WriteXmlPath);
                 }
 
-                if (File.Exists(ls_str2))
+                if (File.Exists(ls_file))
                 {
-                    File.Delete(ls_str2);
+                    File.Delete(ls_file);
                 }
 
                 tb.DataSet.DataSetName = tb.TableName;
-                tb.WriteXml(ls_str2, XmlWriteMode.IgnoreSchema);
+                tb.WriteXml(ls_file, XmlWriteMode.IgnoreSchema);
                 XmlDocument xd = new XmlDocument();
-                xd.Load(ls_str2);
-                byte[] bbb = Encoding.UTF8.GetBytes(xd.OuterXml);
-                ls_xml = Encoding.UTF8.GetString(bbb);
+                xd.Load(ls_file);
+                ls_xml = xd.OuterXml;
 
             }
             catch (Exception)
@@ -93,9 +92,7 @@ using System.ServiceModel.Channels;
                     ms.Read(temp, 0, count);
                     //这里的UnicodeEncoding就是从[Xml文本编码器]中得到的，未必一定是Unicode
                     System.Text.UnicodeEncoding ucode = new System.Text.UnicodeEncoding();
-                    string returnValue = start + ucode.GetString(temp).Trim();
-
-                    return returnValue;
+                    return start + ucode.GetString(temp).Trim();
                 }
                 catch (System.Exception ex)
                 {
